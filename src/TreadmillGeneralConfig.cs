@@ -197,13 +197,18 @@ namespace XDOP.schemas_galdevia_org.service
             if (!service.Equals(MyService))
                 return;
             // The value is removed and added again rather than added once, because Add throws on a
-            // duplicate key.
-            if (MyVariableValues.ContainsKey(varName))
-                MyVariableValues.Remove(varName);
-            MyVariableValues.Add(varName, value);
+            // duplicate key. The cache is changed under the lock that ErrorChanged reads it under.
+            lock (LockSubscribedToServiceEvents)
+            {
+                if (MyVariableValues.ContainsKey(varName))
+                    MyVariableValues.Remove(varName);
+                MyVariableValues.Add(varName, value);
+            }
+            // The handlers are read once, so a remove on another thread can't null them before the call.
             // The value must be a boxed byte, or the unboxing cast throws inside the callback.
-            if (varName.Equals("Error") && EventStorageError != null)
-                EventStorageError((byte)value);
+            OnChangeTreadmillGeneralConfigError handler = EventStorageError;
+            if (varName.Equals("Error") && handler != null)
+                handler((byte)value);
         }
 
         /// <summary>
