@@ -168,18 +168,18 @@ namespace XDOP.schemas_galdevia_org.service
         }
         public TreadmillGeneralConfig(XDOPLib.IService service)
         {
-            int SupportedMinorVersion;
+            int ServiceVersion;
             int SupportedMajorVersion = 1;
             // The identifier must be this service type followed by ":" and a number. For example,
             // "urn:schemas-galdevia-org:service:TreadmillGeneralConfig:1" splits into the base
             // type and the version 1.
             if (!service.ServiceTypeIdentifier.Substring(0, service.ServiceTypeIdentifier.LastIndexOf(":")).Equals("urn:schemas-galdevia-org:service:TreadmillGeneralConfig"))
                 throw new XDOPLib.XDOPAPIException(1062);
-            if (!int.TryParse(service.ServiceTypeIdentifier.Substring(service.ServiceTypeIdentifier.LastIndexOf(":") + 1), out SupportedMinorVersion))
+            if (!int.TryParse(service.ServiceTypeIdentifier.Substring(service.ServiceTypeIdentifier.LastIndexOf(":") + 1), out ServiceVersion))
                 throw new XDOPLib.XDOPAPIException(1062);
             // Since SupportedMajorVersion is 1, any suffix of 1 or more is accepted, and 0 or a
             // negative number throws 1062.
-            if (SupportedMajorVersion > SupportedMinorVersion)
+            if (SupportedMajorVersion > ServiceVersion)
                 throw new XDOPLib.XDOPAPIException(1062);
             MyService = service;
             // Loading notifications from the service are forwarded through MyLoadServiceCallback
