@@ -226,7 +226,7 @@ namespace XDOP.schemas_galdevia_org.service
             Dictionary<String, object> tempActionAttributeList = new Dictionary<String, object>();
 			
             // The action's return value is not used here.
-            object ReturnValue = MyService.InvokeAction("GetDefaultType", actionAttributeList, ref tempActionAttributeList);
+            MyService.InvokeAction("GetDefaultType", actionAttributeList, ref tempActionAttributeList);
 			
             if(!tempActionAttributeList.ContainsKey("type"))
                 throw new Exception("An out argument couldn't be mapped, action was: GetDefaultType, Argument: type");
@@ -251,7 +251,7 @@ namespace XDOP.schemas_galdevia_org.service
 			Dictionary<String, object> actionAttributeList = new Dictionary<String, object>();
             Dictionary<String, object> tempActionAttributeList = new Dictionary<String, object>();
 			
-            object ReturnValue = MyService.InvokeAction("GetErrors", actionAttributeList, ref tempActionAttributeList);
+            MyService.InvokeAction("GetErrors", actionAttributeList, ref tempActionAttributeList);
 			
             if(!tempActionAttributeList.ContainsKey("controlError"))
                 throw new Exception("An out argument couldn't be mapped, action was: GetErrors, Argument: controlError");
@@ -277,7 +277,7 @@ namespace XDOP.schemas_galdevia_org.service
 			Dictionary<String, object> actionAttributeList = new Dictionary<String, object>();
             Dictionary<String, object> tempActionAttributeList = new Dictionary<String, object>();
 			
-            object ReturnValue = MyService.InvokeAction("GetFirmwareVersion", actionAttributeList, ref tempActionAttributeList);
+            MyService.InvokeAction("GetFirmwareVersion", actionAttributeList, ref tempActionAttributeList);
 			
             if(!tempActionAttributeList.ContainsKey("version"))
                 throw new Exception("An out argument couldn't be mapped, action was: GetFirmwareVersion, Argument: version");
@@ -351,7 +351,7 @@ namespace XDOP.schemas_galdevia_org.service
 			Dictionary<String, object> actionAttributeList = new Dictionary<String, object>();
             Dictionary<String, object> tempActionAttributeList = new Dictionary<String, object>();
 			
-            object ReturnValue = MyService.InvokeAction("GetRTCTime", actionAttributeList, ref tempActionAttributeList);
+            MyService.InvokeAction("GetRTCTime", actionAttributeList, ref tempActionAttributeList);
 			
             if(!tempActionAttributeList.ContainsKey("sec"))
                 throw new Exception("An out argument couldn't be mapped, action was: GetRTCTime, Argument: sec");
@@ -392,7 +392,7 @@ namespace XDOP.schemas_galdevia_org.service
 			Dictionary<String, object> actionAttributeList = new Dictionary<String, object>();
             Dictionary<String, object> tempActionAttributeList = new Dictionary<String, object>();
 			
-            object ReturnValue = MyService.InvokeAction("GetSerialNumber", actionAttributeList, ref tempActionAttributeList);
+            MyService.InvokeAction("GetSerialNumber", actionAttributeList, ref tempActionAttributeList);
 			
             if(!tempActionAttributeList.ContainsKey("code1"))
                 throw new Exception("An out argument couldn't be mapped, action was: GetSerialNumber, Argument: code1");
@@ -422,7 +422,7 @@ namespace XDOP.schemas_galdevia_org.service
 			Dictionary<String, object> actionAttributeList = new Dictionary<String, object>();
             Dictionary<String, object> tempActionAttributeList = new Dictionary<String, object>();
 			
-            object ReturnValue = MyService.InvokeAction("GetType", actionAttributeList, ref tempActionAttributeList);
+            MyService.InvokeAction("GetType", actionAttributeList, ref tempActionAttributeList);
 			
             if(!tempActionAttributeList.ContainsKey("type"))
                 throw new Exception("An out argument couldn't be mapped, action was: GetType, Argument: type");
@@ -452,7 +452,7 @@ namespace XDOP.schemas_galdevia_org.service
             // The new timeout goes out as a byte, and the previous timeout comes back through
             // oldTimeout.
             actionAttributeList.Add("newTimeout", newTimeout);
-			object ReturnValue = MyService.InvokeAction("SetFailSafeTimeout", actionAttributeList, ref tempActionAttributeList);
+			MyService.InvokeAction("SetFailSafeTimeout", actionAttributeList, ref tempActionAttributeList);
 			
             if(!tempActionAttributeList.ContainsKey("oldTimeout"))
                 throw new Exception("An out argument couldn't be mapped, action was: SetFailSafeTimeout, Argument: oldTimeout");
@@ -478,7 +478,7 @@ namespace XDOP.schemas_galdevia_org.service
             actionAttributeList.Add("appendCRLF", appendCRLF);
             actionAttributeList.Add("outputDescNames", outputDescNames);
 			// No results are read back, and any result from InvokeAction is ignored.
-			object ReturnValue = MyService.InvokeAction("SetProtocolParams", actionAttributeList, ref tempActionAttributeList);
+			MyService.InvokeAction("SetProtocolParams", actionAttributeList, ref tempActionAttributeList);
 			
 		}
 
@@ -504,7 +504,7 @@ namespace XDOP.schemas_galdevia_org.service
             actionAttributeList.Add("month", month);
             actionAttributeList.Add("year", year);
 			// The fields are sent as given, with no range check on this side.
-			object ReturnValue = MyService.InvokeAction("SetRTCTime", actionAttributeList, ref tempActionAttributeList);
+			MyService.InvokeAction("SetRTCTime", actionAttributeList, ref tempActionAttributeList);
 			
 		}
 
@@ -530,7 +530,7 @@ namespace XDOP.schemas_galdevia_org.service
             // key1 and key2 are sent together with the serial number in the same call.
             actionAttributeList.Add("key1", key1);
             actionAttributeList.Add("key2", key2);
-			object ReturnValue = MyService.InvokeAction("SetSerialNumber", actionAttributeList, ref tempActionAttributeList);
+			MyService.InvokeAction("SetSerialNumber", actionAttributeList, ref tempActionAttributeList);
 			
 		}
         
