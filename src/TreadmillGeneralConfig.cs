@@ -585,8 +585,7 @@ namespace XDOP.schemas_galdevia_org.service
                     {
                         if (SubscribedToServiceEvents)
                         {
-                            if ((EventStorageError == null || EventStorageError.GetInvocationList().Length == 0) && 
-                                (EventStorageError == null || EventStorageError.GetInvocationList().Length == 0) )
+                            if (EventStorageError == null || EventStorageError.GetInvocationList().Length == 0)
                             {
                                 // Removal passes a new delegate over the same instance method. For
                                 // delegates, equality compares the target and the method, so this
